@@ -1,0 +1,130 @@
+// The host's part, which Unity plays in the game: it builds the scenes with the values that their
+// inspectors would set, steps frames, and plays the player's presses, collisions and clicks,
+// printing what the scripts did.
+using System;
+using System.Linq;
+using GooglePlayGames;
+using UnityEngine;
+
+public static class Host
+{
+    static Fire gun;
+    static float time;
+
+    // The road: the player car with its gun, the prefabs that the gun clones, an enemy car and a
+    // traffic car.
+    public static Fire Road()
+    {
+        Engine.Objects.Clear();
+        var car = new GameObject("PlayerCar") { tag = "Player" };
+        car.AddComponent<playerCarControl>();
+        var gunObject = new GameObject("Gun");
+        gunObject.transform.parent = car.transform;
+        gunObject.transform.position = new Vector3(0, 1, 2);
+        gunObject.transform.rotation = new Quaternion(0, 0.6f, 0, 0.8f);
+        gunObject.AddComponent<AudioSource>();
+        gun = gunObject.AddComponent<Fire>();
+        gun.Dino_Muzzle = new GameObject("MuzzleFlash");
+        gun.Dino_Muzzle.transform.parent = gunObject.transform;
+        gun.Explosion = Prefab("Explosion");
+        gun.bullet = Prefab("Bullet").transform;
+        GameObject missile = Prefab("Missile");
+        gun.missile = missile.AddComponent<Rigidbody>();
+        MissileFire flight = missile.AddComponent<MissileFire>();
+        flight.MissileForce = 40;
+        flight.SmokePrefab = missile.AddComponent<ParticleSystem>();
+        flight.Explosion = gun.Explosion;
+        new GameObject("EnemyCar") { tag = "EnemyCar" }.transform.position = new Vector3(30, 0, 12);
+        new GameObject("TrafficCar") { tag = "trafficCar" }.transform.position = new Vector3(-3, 0, 40);
+        return gun;
+    }
+
+    static GameObject Prefab(string name)
+    {
+        var prefab = new GameObject(name);
+        prefab.SetActive(false);
+        return prefab;
+    }
+
+    // The main menu. Each ID is its field's name; the skin is a blank placeholder.
+    public static LeaderboardAchievement Menu()
+    {
+        Engine.Objects.Clear();
+        var menu = new GameObject("MainMenu").AddComponent<LeaderboardAchievement>();
+        foreach (var id in typeof(LeaderboardAchievement).GetFields().Where(f => f.FieldType == typeof(string)))
+        {
+            id.SetValue(menu, id.Name);
+        }
+        menu.mainMenuSkin = new GUISkin { customStyles = Enumerable.Range(0, 23).Select(i => new GUIStyle()).ToArray() };
+        return menu;
+    }
+
+    public static GameObject[] Clones(string name) => Engine.Objects.Where(o => o.name == name + "(Clone)").ToArray();
+
+    // Steps one frame after the player's action and prints the gun's state.
+    static void Step(float seconds, string action)
+    {
+        Engine.Step(seconds);
+        time += seconds;
+        Console.WriteLine($"{time,5:F1} s {action,-16} BulletNum {Fire.BulletNum}, bullets at {string.Join(" ", Clones("Bullet").Select(b => b.transform.position).Distinct())} x{Clones("Bullet").Length}, flash {(gun.Dino_Muzzle.activeSelf ? "on" : "off")}; MissileCount {Fire.MissileCount}, sound {(gun.audio.isPlaying ? "on" : "off")}, missiles at {string.Join(" ", Clones("Missile").Select(m => m.transform.position))}");
+    }
+
+    static void Hit(string tag)
+    {
+        GameObject car = GameObject.FindGameObjectWithTag(tag);
+        Clones("Missile").Last().SendMessage("OnCollisionEnter", new Collision(car));
+        Console.WriteLine($"missile hits {tag} at {car.transform.position}: playerHealth {playerCarControl.playerHealth}, numberOfRobbers {playerCarControl.numberOfRobbers}, robbersEliminated {playerCarControl.robbersEliminated}; {tag} left {Engine.Objects.Contains(car)}, missiles left {Clones("Missile").Length}, explosions at {string.Join(" ", Clones("Explosion").Select(e => e.transform.position))}");
+    }
+
+    static void Main()
+    {
+        Road();
+        Step(0.1f, "first frame");
+        Console.WriteLine($"the car's blastEff is the gun's Explosion: {GameObject.FindGameObjectWithTag("Player").GetComponent<playerCarControl>().blastEff == gun.Explosion}");
+        for (int i = 0; i < 3; i++)
+        {
+            UIControl.Firing = true;
+            Step(0.1f, "fire");
+        }
+        Step(0.1f, "no press");
+        UIControl.FireMissile = true;
+        Step(0.5f, "missile");
+        Step(0.5f, "no press");
+        UIControl.FireMissile = true;
+        Step(0.5f, "missile");
+        Step(1.0f, "no press");
+        UIControl.FireMissile = true;
+        Step(0.5f, "missile");
+        Step(1.0f, "no press");
+        UIControl.FireMissile = true;
+        Step(0.5f, "missile");
+        playerCarControl.playerHealth = 90;
+        playerCarControl.numberOfRobbers = 3;
+        Hit("EnemyCar");
+
+        Console.WriteLine("the level restarts");
+        Road();
+        Step(0.1f, "first frame");
+        UIControl.FireMissile = true;
+        Step(0.1f, "missile");
+        Hit("trafficCar");
+
+        Console.WriteLine("the main menu on a first launch, after play that saved 30 robbers, 6 km and level 3 unlocked");
+        PlayerPrefs.SetInt("Robbers", 30);
+        PlayerPrefs.SetInt("Distance", 6000);
+        PlayerPrefs.SetString("UnlockedLevel2", "True");
+        PlayerPrefs.SetString("UnlockedLevel3", "True");
+        PlayerPrefs.SetInt("MaxRobbersEliminated", 30);
+        PlayerPrefs.SetInt("MaxEndlessDistance", 6000);
+        PlayerPrefs.SetInt("TimeToDistance", 410);
+        Menu();
+        Engine.Step(0.1f);
+        Engine.Step(0.1f);
+        Console.WriteLine($"signed in {Social.localUser.authenticated}, OnceOnly {PlayerPrefs.GetInt("OnceOnly")}, Robbers25 {PlayerPrefs.GetString("Robbers25")}, Robbers50 \"{PlayerPrefs.GetString("Robbers50")}\"");
+        Console.WriteLine("click on the achievements icon, then on the leaderboard icon");
+        Engine.Click(Screen.width * 0.8f + 1, Screen.height * 0.05f + 1);
+        Engine.Step(0.1f);
+        Engine.Click(Screen.width * 0.9f + 1, Screen.height * 0.05f + 1);
+        Engine.Step(0.1f);
+    }
+}
