@@ -19,10 +19,7 @@ namespace GooglePlayGames
         public bool authenticated { get; private set; }
         public ILocalUser localUser => this;
 
-        public static void Activate()
-        {
-            Social.Active = Instance;
-        }
+        public static void Activate() => Social.Active = Instance;
 
         public void Authenticate(Action<bool> callback)
         {

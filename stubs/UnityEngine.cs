@@ -24,7 +24,10 @@ namespace UnityEngine
             var own = new Dictionary<Object, Object> { [source] = clone, [source.transform] = clone.transform };
             foreach (Component part in source.components.Skip(1))
             {
-                own[part] = part.CopyTo(clone);
+                var copy = (Component)part.MemberwiseClone();
+                copy.gameObject = clone;
+                clone.components.Add(copy);
+                own[part] = copy;
             }
             foreach (Component part in clone.components)
             {
@@ -39,10 +42,7 @@ namespace UnityEngine
             return own[original];
         }
 
-        public static void Destroy(Object obj)
-        {
-            Engine.Objects.Remove(obj as GameObject);
-        }
+        public static void Destroy(Object obj) => Engine.Objects.Remove(obj as GameObject);
     }
 
     public class GameObject : Object
@@ -69,14 +69,11 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        public void SetActive(bool value)
-        {
-            activeSelf = value;
-        }
+        public void SetActive(bool value) => activeSelf = value;
 
         public void SendMessage(string methodName, object value)
         {
-            foreach (MonoBehaviour script in components.OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour script in components.OfType<MonoBehaviour>())
             {
                 script.Call(methodName, value);
             }
@@ -89,18 +86,8 @@ namespace UnityEngine
     {
         public GameObject gameObject;
         public Transform transform => gameObject.transform;
-        public Rigidbody rigidbody => GetComponent<Rigidbody>();
-        public AudioSource audio => GetComponent<AudioSource>();
-
-        public T GetComponent<T>() => gameObject.GetComponent<T>();
-
-        internal Component CopyTo(GameObject owner)
-        {
-            var copy = (Component)MemberwiseClone();
-            copy.gameObject = owner;
-            owner.components.Add(copy);
-            return copy;
-        }
+        public Rigidbody rigidbody => gameObject.GetComponent<Rigidbody>();
+        public AudioSource audio => gameObject.GetComponent<AudioSource>();
     }
 
     public class MonoBehaviour : Component
@@ -129,10 +116,7 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
 
-        public void Play()
-        {
-            isPlaying = true;
-        }
+        public void Play() => isPlaying = true;
     }
 
     public class ParticleSystem : Component
@@ -144,22 +128,14 @@ namespace UnityEngine
     {
         public readonly GameObject gameObject;
 
-        public Collision(GameObject other)
-        {
-            gameObject = other;
-        }
+        public Collision(GameObject other) => gameObject = other;
     }
 
     public struct Vector3
     {
         public float x, y, z;
 
-        public Vector3(float x, float y, float z)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-        }
+        public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
@@ -171,13 +147,7 @@ namespace UnityEngine
     {
         public float x, y, z, w;
 
-        public Quaternion(float x, float y, float z, float w)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            this.w = w;
-        }
+        public Quaternion(float x, float y, float z, float w) => (this.x, this.y, this.z, this.w) = (x, y, z, w);
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
@@ -205,13 +175,7 @@ namespace UnityEngine
     {
         public float x, y, width, height;
 
-        public Rect(float x, float y, float width, float height)
-        {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
-        }
+        public Rect(float x, float y, float width, float height) => (this.x, this.y, this.width, this.height) = (x, y, width, height);
     }
 
     public class GUIStyle
@@ -252,20 +216,9 @@ namespace UnityEngine
         public static int GetInt(string key) => values.GetValueOrDefault(key) is int value ? value : 0;
         public static string GetString(string key) => values.GetValueOrDefault(key) as string ?? "";
 
-        public static void SetInt(string key, int value)
-        {
-            values[key] = value;
-        }
-
-        public static void SetString(string key, string value)
-        {
-            values[key] = value;
-        }
-
-        public static void DeleteAll()
-        {
-            values.Clear();
-        }
+        public static void SetInt(string key, int value) => values[key] = value;
+        public static void SetString(string key, string value) => values[key] = value;
+        public static void DeleteAll() => values.Clear();
     }
 
     // Forwards each call to the platform in Active.
@@ -289,10 +242,7 @@ namespace UnityEngine
         static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 
         // Places a click at a screen point, for the next frame's buttons.
-        public static void Click(float x, float y)
-        {
-            click = (x, y);
-        }
+        public static void Click(float x, float y) => click = (x, y);
 
         // One frame: Start once on each new script, then Update, then OnGUI, on the scripts of each
         // active object.
