@@ -61,19 +61,24 @@ public static class Host
 
     public static GameObject[] Clones(string name) => Engine.Objects.Where(o => o.name == name + "(Clone)").ToArray();
 
-    // Steps one frame after the player's action and prints the gun's state.
+    static string Positions(string name) => string.Join(" ", Clones(name).Select(o => o.transform.position));
+
+    // Steps one frame after the player's action, a press of the HUD's fire or missile button or
+    // none, and prints the gun's state.
     static void Step(float seconds, string action)
     {
+        UIControl.Firing |= action == "fire";
+        UIControl.FireMissile |= action == "missile";
         Engine.Step(seconds);
         time += seconds;
-        Console.WriteLine($"{time,5:F1} s {action,-16} BulletNum {Fire.BulletNum}, bullets at {string.Join(" ", Clones("Bullet").Select(b => b.transform.position).Distinct())} x{Clones("Bullet").Length}, flash {(gun.Dino_Muzzle.activeSelf ? "on" : "off")}; MissileCount {Fire.MissileCount}, sound {(gun.audio.isPlaying ? "on" : "off")}, missiles at {string.Join(" ", Clones("Missile").Select(m => m.transform.position))}");
+        Console.WriteLine($"{time,3:F1} s {action,-11} BulletNum {Fire.BulletNum}, flash {gun.Dino_Muzzle.activeSelf}, MissileCount {Fire.MissileCount}, sound {gun.audio.isPlaying}, bullets {Clones("Bullet").Length}; missiles {Positions("Missile")}");
     }
 
     static void Hit(string tag)
     {
         GameObject car = GameObject.FindGameObjectWithTag(tag);
         Clones("Missile").Last().SendMessage("OnCollisionEnter", new Collision(car));
-        Console.WriteLine($"missile hits {tag} at {car.transform.position}: playerHealth {playerCarControl.playerHealth}, numberOfRobbers {playerCarControl.numberOfRobbers}, robbersEliminated {playerCarControl.robbersEliminated}; {tag} left {Engine.Objects.Contains(car)}, missiles left {Clones("Missile").Length}, explosions at {string.Join(" ", Clones("Explosion").Select(e => e.transform.position))}");
+        Console.WriteLine($"missile hits {tag} at {car.transform.position}: playerHealth {playerCarControl.playerHealth}, numberOfRobbers {playerCarControl.numberOfRobbers}, robbersEliminated {playerCarControl.robbersEliminated}; {tag} in the scene {Engine.Objects.Contains(car)}, missiles {Positions("Missile")}, explosions {Positions("Explosion")}");
     }
 
     static void Main()
@@ -81,22 +86,17 @@ public static class Host
         Road();
         Step(0.1f, "first frame");
         Console.WriteLine($"the car's blastEff is the gun's Explosion: {GameObject.FindGameObjectWithTag("Player").GetComponent<playerCarControl>().blastEff == gun.Explosion}");
-        for (int i = 0; i < 3; i++)
-        {
-            UIControl.Firing = true;
-            Step(0.1f, "fire");
-        }
+        Step(0.1f, "fire");
+        Step(0.1f, "fire");
+        Step(0.1f, "fire");
+        Console.WriteLine($"bullets {Positions("Bullet")}, the gun {gun.transform.position}");
         Step(0.1f, "no press");
-        UIControl.FireMissile = true;
         Step(0.5f, "missile");
         Step(0.5f, "no press");
-        UIControl.FireMissile = true;
         Step(0.5f, "missile");
         Step(1.0f, "no press");
-        UIControl.FireMissile = true;
         Step(0.5f, "missile");
         Step(1.0f, "no press");
-        UIControl.FireMissile = true;
         Step(0.5f, "missile");
         playerCarControl.playerHealth = 90;
         playerCarControl.numberOfRobbers = 3;
@@ -105,7 +105,6 @@ public static class Host
         Console.WriteLine("the level restarts");
         Road();
         Step(0.1f, "first frame");
-        UIControl.FireMissile = true;
         Step(0.1f, "missile");
         Hit("trafficCar");
 
