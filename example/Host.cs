@@ -3,7 +3,6 @@
 // printing what the scripts did.
 using System;
 using System.Linq;
-using GooglePlayGames;
 using UnityEngine;
 
 public static class Host
