@@ -73,11 +73,13 @@ public static class Host
         Console.WriteLine($"{time,3:F1} s {action,-11} BulletNum {Fire.BulletNum}, flash {gun.Dino_Muzzle.activeSelf}, MissileCount {Fire.MissileCount}, sound {gun.audio.isPlaying}, bullets {Clones("Bullet").Length}; missiles {Positions("Missile")}");
     }
 
-    static void Hit(string tag)
+    // Delivers the newest missile's collision with the car of this tag; returns the two.
+    public static GameObject[] Hit(string tag)
     {
-        GameObject car = GameObject.FindGameObjectWithTag(tag);
-        Clones("Missile").Last().SendMessage("OnCollisionEnter", new Collision(car));
+        GameObject missile = Clones("Missile").Last(), car = GameObject.FindGameObjectWithTag(tag);
+        missile.SendMessage("OnCollisionEnter", new Collision(car));
         Console.WriteLine($"missile hits {tag} at {car.transform.position}: playerHealth {playerCarControl.playerHealth}, numberOfRobbers {playerCarControl.numberOfRobbers}, robbersEliminated {playerCarControl.robbersEliminated}; {tag} in the scene {Engine.Objects.Contains(car)}, missiles {Positions("Missile")}, explosions {Positions("Explosion")}");
+        return new[] { missile, car };
     }
 
     static void Main()

@@ -42,9 +42,7 @@ public class JobTests
     static GameObject[] Hit(string tag)
     {
         Missiles(true, 2.5f);
-        GameObject[] both = { Host.Clones("Missile").Last(), GameObject.FindGameObjectWithTag(tag) };
-        both[0].SendMessage("OnCollisionEnter", new Collision(both[1]));
-        return both;
+        return Host.Hit(tag);
     }
 
     static LeaderboardAchievement Menu()
