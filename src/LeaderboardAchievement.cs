@@ -69,76 +69,76 @@ public class LeaderboardAchievement : MonoBehaviour
         if (Social.localUser.authenticated == true)
         {
             // GetString returns "" for a missing key, so "" means not yet reported. The marker is
-            // written without waiting for the callback.
+            // written by the callback, and only on success, so a failed report is made again.
             if (PlayerPrefs.GetInt("Robbers") >= 10 && PlayerPrefs.GetString("Robbers10") == "")
             {
                 Social.ReportProgress(robbers10AID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Robbers10", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Robbers10", "done");
             }
             if (PlayerPrefs.GetInt("Robbers") >= 25 && PlayerPrefs.GetString("Robbers25") == "")
             {
                 Social.ReportProgress(robbers25AID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Robbers25", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Robbers25", "done");
             }
             if (PlayerPrefs.GetInt("Robbers") >= 50 && PlayerPrefs.GetString("Robbers50") == "")
             {
                 Social.ReportProgress(robbers50AID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Robbers50", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Robbers50", "done");
             }
             if (PlayerPrefs.GetInt("Robbers") >= 100 && PlayerPrefs.GetString("Robbers100") == "")
             {
                 Social.ReportProgress(robbers100AID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Robbers100", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Robbers100", "done");
             }
             if (PlayerPrefs.GetInt("Robbers") >= 500 && PlayerPrefs.GetString("Robbers500") == "")
             {
                 Social.ReportProgress(robbers500AID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Robbers500", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Robbers500", "done");
             }
             if (PlayerPrefs.GetInt("Distance") >= 2000 && PlayerPrefs.GetString("Distance2Km") == "")
             {
                 Social.ReportProgress(distance2KmAID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Distance2Km", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Distance2Km", "done");
             }
             if (PlayerPrefs.GetInt("Distance") >= 5000 && PlayerPrefs.GetString("Distance5Km") == "")
             {
                 Social.ReportProgress(distance5KmAID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Distance5Km", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Distance5Km", "done");
             }
             if (PlayerPrefs.GetInt("Distance") >= 10000 && PlayerPrefs.GetString("Distance10Km") == "")
             {
                 Social.ReportProgress(distance10KmAID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Distance10Km", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Distance10Km", "done");
             }
             if (PlayerPrefs.GetInt("Distance") >= 25000 && PlayerPrefs.GetString("Distance25Km") == "")
             {
                 Social.ReportProgress(distance25KmAID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Distance25Km", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Distance25Km", "done");
             }
             if (PlayerPrefs.GetInt("Distance") >= 50000 && PlayerPrefs.GetString("Distance50Km") == "")
             {
                 Social.ReportProgress(distance50KmAID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Distance50Km", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Distance50Km", "done");
             }
             // Level N counts as cleared once level N+1 is stored as unlocked ("True"). Level 6
             // uses BeatGame instead.
@@ -146,43 +146,43 @@ public class LeaderboardAchievement : MonoBehaviour
             {
                 Social.ReportProgress(level1ClearedAID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Level1Cleared", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Level1Cleared", "done");
             }
             if (PlayerPrefs.GetString("UnlockedLevel3") == "True" && PlayerPrefs.GetString("Level2Cleared") == "")
             {
                 Social.ReportProgress(level2ClearedAID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Level2Cleared", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Level2Cleared", "done");
             }
             if (PlayerPrefs.GetString("UnlockedLevel4") == "True" && PlayerPrefs.GetString("Level3Cleared") == "")
             {
                 Social.ReportProgress(level3ClearedAID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Level3Cleared", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Level3Cleared", "done");
             }
             if (PlayerPrefs.GetString("UnlockedLevel5") == "True" && PlayerPrefs.GetString("Level4Cleared") == "")
             {
                 Social.ReportProgress(level4ClearedAID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Level4Cleared", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Level4Cleared", "done");
             }
             if (PlayerPrefs.GetString("UnlockedLevel6") == "True" && PlayerPrefs.GetString("Level5Cleared") == "")
             {
                 Social.ReportProgress(level5ClearedAID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Level5Cleared", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Level5Cleared", "done");
             }
             if (PlayerPrefs.GetString("BeatGame") == "True" && PlayerPrefs.GetString("Level6Cleared") == "")
             {
                 Social.ReportProgress(level6ClearedAID, 100.0f, (bool success) =>
                 {
+                    PlayerPrefs.SetString("Level6Cleared", success ? "done" : "");
                 });
-                PlayerPrefs.SetString("Level6Cleared", "done");
             }
         }
 

@@ -14,6 +14,7 @@ namespace GooglePlayGames
         public static PlayGamesPlatform Instance = new PlayGamesPlatform();
         public static bool DebugLogEnabled;
         public readonly HashSet<string> Achievements = new HashSet<string>();
+        public bool Offline;
         public readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
 
         public bool authenticated { get; private set; }
@@ -29,11 +30,11 @@ namespace GooglePlayGames
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            if (authenticated)
+            if (authenticated && !Offline)
             {
                 Achievements.Add(achievementID);
             }
-            Answer($"ReportProgress({achievementID}, {progress})", authenticated, callback);
+            Answer($"ReportProgress({achievementID}, {progress})", authenticated && !Offline, callback);
         }
 
         public void ReportScore(long score, string board, Action<bool> callback)

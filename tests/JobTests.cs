@@ -165,9 +165,12 @@ public class JobTests
         Menu();
         Assert.Equal("", PlayerPrefs.GetString("Robbers10"));
         Social.localUser.Authenticate(success => { });
+        PlayGamesPlatform.Instance.Offline = true;
+        Engine.Step(0.1f);
+        PlayGamesPlatform.Instance.Offline = false;
         Engine.Step(0.1f);
         Engine.Step(0.1f);
-        Assert.Single(Regex.Matches(console.ToString(), "ReportProgress"));
+        Assert.Single(Regex.Matches(console.ToString(), "ReportProgress.*True"));
     }
 
     [Fact]
