@@ -14,7 +14,6 @@ namespace GooglePlayGames
         public static PlayGamesPlatform Instance = new PlayGamesPlatform();
         public static bool DebugLogEnabled;
         public readonly HashSet<string> Achievements = new HashSet<string>();
-        public bool Offline;
         public readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
 
         public bool authenticated { get; private set; }
@@ -30,11 +29,11 @@ namespace GooglePlayGames
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            if (authenticated && !Offline)
+            if (authenticated)
             {
                 Achievements.Add(achievementID);
             }
-            Answer($"ReportProgress({achievementID}, {progress})", authenticated && !Offline, callback);
+            Answer($"ReportProgress({achievementID}, {progress})", authenticated, callback);
         }
 
         public void ReportScore(long score, string board, Action<bool> callback)

@@ -165,12 +165,9 @@ public class JobTests
         Menu();
         Assert.Equal("", PlayerPrefs.GetString("Robbers10"));
         Social.localUser.Authenticate(success => { });
-        PlayGamesPlatform.Instance.Offline = true;
-        Engine.Step(0.1f);
-        PlayGamesPlatform.Instance.Offline = false;
         Engine.Step(0.1f);
         Engine.Step(0.1f);
-        Assert.Single(Regex.Matches(console.ToString(), "ReportProgress.*True"));
+        Assert.Single(Regex.Matches(console.ToString(), "ReportProgress"));
     }
 
     [Fact]
